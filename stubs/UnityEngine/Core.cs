@@ -1,5 +1,5 @@
-// A stand-in for the Unity engine, which cannot run here: vectors, input, time, randomness and the
-// camera, with only the members that the scripts, the example and the tests call.
+// A stand-in for the Unity engine, which cannot run here: vectors, input, time, random and camera,
+// with only what the scripts, the example and the tests call.
 #pragma warning disable 660, 661
 namespace UnityEngine {
 	public struct Vector2 {

@@ -1,5 +1,5 @@
-// A stand-in for the Unity engine, which cannot run here: objects, game objects, components and the
-// one scene they live in, with only the members that the scripts, the example and the tests call.
+// A stand-in for the Unity engine, which cannot run here: objects, components and the one scene,
+// with only what the scripts, the example and the tests call.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;

@@ -1,6 +1,6 @@
-// A stand-in for the Unity engine's 2D physics, which cannot run here: colliders with no rotation or
-// scale, line casts, and bodies that gravity and forces move (nothing collides), with only the
-// members that the scripts, the example and the tests call.
+// A stand-in for the Unity engine's 2D physics, which cannot run here: colliders, line casts, and
+// bodies that gravity and forces move (nothing collides), with only what the scripts, the example
+// and the tests call.
 using System.Collections.Generic;
 
 namespace UnityEngine {

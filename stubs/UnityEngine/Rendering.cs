@@ -1,6 +1,5 @@
-// A stand-in for the Unity engine, which cannot run here: materials, textures, the line renderer
-// (it keeps its points; nothing is drawn), the canvas, the inspector attribute and events, with only
-// the members that the scripts, the example and the tests call.
+// A stand-in for the Unity engine, which cannot run here: materials, the line renderer (it keeps its
+// points; nothing is drawn) and events, with only what the scripts, the example and the tests call.
 namespace UnityEngine {
 	public class Texture : Object {
 		public int width, height;
