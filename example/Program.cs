@@ -1,12 +1,13 @@
 // Plays the Unity engine's part for the scripts in src/: sets up the scene a designer would build in
 // the editor, then runs one frame an argument ("X,Y" holds the left button there, "up" lets it go,
-// "reset" calls resetCurrentTouch), then one second of physics.
+// "reset" calls resetCurrentTouch, "destroy" calls destroyCharacter), then one second of physics.
 using System;
 using System.Linq;
 using UnityEngine;
 
 public class Program {
 	public static LineManager manager;
+	public static DestroyableCharacter character;
 
 	public static void Main (string[] args)
 	{
@@ -47,6 +48,8 @@ public class Program {
 		floating.transform.position = new Vector3 (0f, -200f, 0f);
 		floating.AddComponent<Rigidbody2D> ().mass = 2f;
 		floating.AddComponent<LineController> ().fall = false;
+		character = new GameObject ("Character").AddComponent<DestroyableCharacter> ();
+		character.onCharacterDestroy.AddListener (() => Console.WriteLine ("character destroyed"));
 		sendAll ("Awake");
 		sendAll ("Start");
 	}
@@ -69,6 +72,8 @@ public class Program {
 		sendAll ("Update");
 		if (arg == "reset")
 			manager.resetCurrentTouch ();
+		if (arg == "destroy")
+			character.destroyCharacter ();
 		// Unity pauses physics at time scale 0.
 		if (Time.timeScale > 0f)
 			physicsFrame ();

@@ -5,7 +5,7 @@ public class DestroyableCharacter : MonoBehaviour {
 	/// <summary>
 	/// Listeners are notified in registration order; none means Invoke does nothing.
 	/// </summary>
-	UnityEvent onCharacterDestroy = new UnityEvent();
+	public UnityEvent onCharacterDestroy = new UnityEvent();
 
 	public void destroyCharacter() {
 		// Invoking again repeats every notification; nothing destroys the object.
