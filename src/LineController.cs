@@ -11,6 +11,6 @@ public class LineController : MonoBehaviour {
 	void FixedUpdate () {
 		// Pushes up with twice the gravity force the body feels, so a line with fall off gets a
 		// net upward pull equal to its weight and floats upward.
-		if(!fall)rigidbody.AddForce(-2f*Physics.gravity*rigidbody.gravityScale*rigidbody.mass);
+		if(!fall)rigidbody.AddForce(-2f*Physics2D.gravity*rigidbody.gravityScale*rigidbody.mass);
 	}
 }

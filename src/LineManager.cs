@@ -166,8 +166,10 @@ public class LineManager : MonoBehaviour
 						rigid.angularDrag = angularDrag;
 						rigid.sharedMaterial = physic_material;
 						lineCount++;
-					} else
+					} else {
+						Destroy (drawing.GetComponent<LineRenderer> ().material);
 						Destroy (drawing);
+					}
 				}
 				Time.timeScale = 1;
 				drawing = null;
@@ -177,8 +179,11 @@ public class LineManager : MonoBehaviour
 
 		public void resetCurrentTouch ()
 		{
-			if (drawing != null)
+			if (drawing != null) {
+				if (drawing.GetComponent<LineRenderer> () != null)
+					Destroy (drawing.GetComponent<LineRenderer> ().material);
 				Destroy (drawing);
+			}
 		}
 
 		RaycastHit2D linecast (Vector2 from, Vector2 to, string[] throughableTags)

@@ -10,6 +10,7 @@ public class LineManagerTests {
 		foreach (GameObject gameObject in Object.FindObjectsOfType<GameObject> ())
 			Object.Destroy (gameObject);
 		Time.timeScale = 1f;
+		Physics2D.gravity = new Vector2 (0f, -9.81f);
 		Program.buildScene ();
 	}
 
@@ -67,7 +68,10 @@ public class LineManagerTests {
 	[Fact]
 	public void shortLineOrTapLeavesNothing ()
 	{
-		frames ("0,0", "20,0", "40,0", "up", "10,10", "up");
+		frames ("0,0", "20,0", "40,0");
+		Material material = Program.drawingLine ().GetComponent<LineRenderer> ().material;
+		frames ("up", "10,10", "up");
+		Assert.True (material == null);
 		Assert.Empty (GameObject.FindGameObjectsWithTag ("Line"));
 		Assert.Equal (0, Program.manager.lineCount);
 	}
@@ -107,8 +111,10 @@ public class LineManagerTests {
 	{
 		frames ("0,0", "20,0");
 		GameObject line = Program.drawingLine ();
+		Material material = line.GetComponent<LineRenderer> ().material;
 		frames ("reset");
 		Assert.True (line == null);
+		Assert.True (material == null);
 		Assert.Null (Program.drawingLine ());
 		frames ("30,30", "50,30");
 		Assert.Equal (new[] { new Vector2 (30f, 30f), new Vector2 (50f, 30f) }, points ());
@@ -117,6 +123,7 @@ public class LineManagerTests {
 	[Fact]
 	public void floatingLineRisesAsFastAsAFallingOneFalls ()
 	{
+		Physics2D.gravity = new Vector2 (0f, -20f);
 		GameObject falling = new GameObject ();
 		falling.AddComponent<Rigidbody2D> ();
 		falling.AddComponent<LineController> ();

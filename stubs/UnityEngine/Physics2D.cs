@@ -4,10 +4,6 @@
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public static class Physics {
-		public static Vector3 gravity = new Vector3 (0f, -9.81f, 0f);
-	}
-
 	public class PhysicsMaterial2D : Object {}
 
 	public struct RaycastHit2D {
@@ -103,6 +99,8 @@ namespace UnityEngine {
 	}
 
 	public static class Physics2D {
+		public static Vector2 gravity = new Vector2 (0f, -9.81f);
+
 		public static RaycastHit2D[] LinecastAll (Vector2 start, Vector2 end)
 		{
 			List<RaycastHit2D> hits = new List<RaycastHit2D> ();
@@ -119,7 +117,7 @@ namespace UnityEngine {
 		public static void Simulate (float step)
 		{
 			foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D> ()) {
-				Vector2 acceleration = (Vector2)Physics.gravity * body.gravityScale + body.force * (1f / body.mass);
+				Vector2 acceleration = gravity * body.gravityScale + body.force * (1f / body.mass);
 				body.velocity = (body.velocity + acceleration * step) * (1f / (1f + body.drag * step));
 				body.transform.position += (Vector3)(body.velocity * step);
 				body.force = Vector2.zero;
