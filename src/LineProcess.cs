@@ -81,13 +81,13 @@ public class LineProcess {
 		Line[] l2w = new Line[lr.numPositions - 1];
 		for (int k = 1; k < lr.numPositions; k++) {
 			l1 [k - 1] = new Line (lr.GetPosition (k - 1), lr.GetPosition (k));
-			l1w [k - 1] = new Line (new Vector2 (l1 [k - 1].p1.x, l1 [k - 1].p1.y), new Vector2 (l1 [k - 1].p2.x, l1 [k - 1].p2.y));
+			l1w [k - 1] = new Line (l1 [k - 1].p1, l1 [k - 1].p2);
 			// Offsets by half the line width to each side, giving the two long edges of each
 			// segment's rectangle.
 			Vector2 vecVuongGoc = vector_vuonggoc (l1w [k - 1], lr.widthMultiplier / 2);
 			l1w [k - 1].moveBy (new Vector2 (-vecVuongGoc.x, -vecVuongGoc.y));
-			l2w [k - 1] = new Line (new Vector2 (l1 [k - 1].p1.x, l1 [k - 1].p1.y), new Vector2 (l1 [k - 1].p2.x, l1 [k - 1].p2.y));
-			l2w [k - 1].moveBy (new Vector2 (vecVuongGoc.x, vecVuongGoc.y));
+			l2w [k - 1] = new Line (l1 [k - 1].p1, l1 [k - 1].p2);
+			l2w [k - 1].moveBy (vecVuongGoc);
 		}
 
 		Vector2[] p1 = new Vector2[l1w.Length * 4];
@@ -127,7 +127,7 @@ public class LineProcess {
 				if (pointInRectangle (intersection, l1))
 					pointlist.Add (intersection);
 				else {
-					Vector2 listpoint = new Vector2 (intersection.x, intersection.y);
+					Vector2 listpoint = intersection;
 					Vector2 avg = Vector2.LerpUnclamped (l1.p2, l2.p1, 0.5f);
 					float dist = Vector2.Distance (avg, intersection);
 					if (dist > maxOverSize)
@@ -144,7 +144,7 @@ public class LineProcess {
 		for (int i = 0; i < lines.Length; i++) {
 			// Flips both the order of the lines and each line's direction, so the result traces
 			// the same path backward.
-			lw [lines.Length - 1 - i] = new Line (new Vector2 (lines [i].p2.x, lines [i].p2.y), new Vector2 (lines [i].p1.x, lines [i].p1.y));
+			lw [lines.Length - 1 - i] = new Line (lines [i].p2, lines [i].p1);
 		}
 		return lw;
 	}
@@ -198,10 +198,10 @@ public class LineProcess {
 	public static Line[] lineWiden (Line line, float distance)
 	{
 		Vector2 vecVuongGoc = vector_vuonggoc (line, distance);
-		Line line1 = new Line (new Vector2 (line.p1.x, line.p1.y), new Vector2 (line.p2.x, line.p2.y));
-		Line line2 = new Line (new Vector2 (line.p1.x, line.p1.y), new Vector2 (line.p2.x, line.p2.y));
+		Line line1 = new Line (line.p1, line.p2);
+		Line line2 = new Line (line.p1, line.p2);
 		line1.moveBy (new Vector2 (-vecVuongGoc.x, -vecVuongGoc.y));
-		line2.moveBy (new Vector2 (vecVuongGoc.x, vecVuongGoc.y));
+		line2.moveBy (vecVuongGoc);
 		return new Line[2] {
 			line1,
 			line2
